@@ -189,9 +189,9 @@ namespace solGen
 				if (attrs != null && attrs.Length > 0)
 				{
 					cmd = attrs[0] as CommandAttribute;
-					// Matching is exact and case-sensitive. An unset ShortForm reads as "", so an
-					// empty first argument matches any command that has no short form.
-					if (cmd != null && (cmd.Switch == args[0] || cmd.ShortForm == args[0]))
+					// Matching is exact and case-sensitive. An unset ShortForm reads as "" and
+					// matches nothing.
+					if (cmd != null && (cmd.Switch == args[0] || (cmd.ShortForm != "" && cmd.ShortForm == args[0])))
 					{
 						ParameterInfo[]		formals = mi.GetParameters();
 						int 				argn = 1;
