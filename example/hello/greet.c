@@ -1,0 +1,6 @@
+#include <stdio.h>
+
+void greet(const char *name)
+{
+	printf("Hello, %s!\n", name);
+}
